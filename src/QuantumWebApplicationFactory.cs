@@ -68,8 +68,8 @@ public class QuantumWebApplicationFactory<[DynamicallyAccessedMembers(Dynamicall
             QuantumApplicationBuildContext.HostEnvironment = hostBuilderContext.HostingEnvironment;
             QuantumApplicationBuildContext.Configuration = hostBuilderContext.Configuration;
             services.AddSingleton(Singleton<QuantumApplicationBuildContext>.Instance);
-            QuantumApplicationBuildContext!.Validate();
-            QuantumApplicationBuildContext?.BootstrapLogger!.LogInformation("QuantumApplicationBuildContext inited, ICONFIGRATION IS READY");
+            QuantumApplicationBuildContext.Validate();
+            QuantumApplicationBuildContext.BootstrapLogger!.LogInformation("QuantumApplicationBuildContext inited, ICONFIGRATION IS READY");
         });
 
         // Configure services
